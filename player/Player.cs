@@ -120,8 +120,7 @@ public static class Player
         if (button == null) return "no button " + path;
         if (!go.activeInHierarchy) return path + " is inactive";
         if (!button.interactable) return path + " is not interactable";
-        button.onClick.Invoke();
-        Wait(PlayerLoop.StepSeconds);
+        PlayerLoop.Step(button.onClick.Invoke);
         return "pressed " + path;
     }
 

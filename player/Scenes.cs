@@ -393,8 +393,8 @@ public static class Scenes
 
         GameObject dead = Panel("PrincessDeadScreen", null);
         ui.PrincessDeadScreen = dead;
-        Btn("RestartGame1Stage", dead.transform, ui.RestartGame1Stage);
-        ui.RestartGameCurStageButton = Btn("RestartGameCurStage", dead.transform, ui.RestartGameCurStage);
+        Btn("RestartGame1Stage", dead.transform, () => { ui.RestartGame1Stage(); ui.PrincessDeadScreenClose(); });
+        ui.RestartGameCurStageButton = Btn("RestartGameCurStage", dead.transform, () => { ui.RestartGameCurStage(); ui.PrincessDeadScreenClose(); });
         ui.DeadwaitSec = Txt("DeadwaitSec", dead.transform);
 
         GameObject tutorial = Panel("tutorialScreen", null);

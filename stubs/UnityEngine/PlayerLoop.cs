@@ -329,9 +329,10 @@ namespace UnityEngine
             return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
         }
 
-        // One step of 0.02 s of scaled time: pending Starts, FixedUpdate, trigger overlaps, Update,
-        // coroutines whose wait is over, animator events, then Destroy takes effect.
-        public static void Step()
+        // One step of 0.02 s of scaled time: pending Starts, FixedUpdate, trigger overlaps, Update
+        // (where UI input such as a click is handled), coroutines whose wait is over, animator
+        // events, then Destroy takes effect.
+        public static void Step(Action input = null)
         {
             step++;
             Time.realTime += StepSeconds;
@@ -360,6 +361,7 @@ namespace UnityEngine
                 Triggers();
             }
             foreach (MonoBehaviour b in current) if (b.started && Runs(b)) Call(b, "Update");
+            if (input != null) input();
 
             foreach (Coroutine co in coroutines.ToArray())
             {
