@@ -257,7 +257,7 @@ public class BattleTests
     [Fact]
     public void AutoSellWaitsForFullSlotsAndTakesTheLowestDemon()
     {
-        Game.ToGame("transNum=2", "tutorialScreenNum=2", "saveNewUnitNum=6", "curcount=2", "data0=4", "data1=2");
+        Game.ToGame("transNum=2", "tutorialScreenNum=2", "saveNewUnitNum=9", "curcount=2", "data0=4", "data1=2");
         Player.Press("AutoSellOnOff");
         Player.Wait(21f);
         Assert.Equal(2, Units().Length);
