@@ -264,6 +264,7 @@ public static class Scenes
             enemyCreate.spawnTransform[i].position = new Vector3(-2f + 2f * i, 4f, 0f);
         }
         enemyCreate.sponSpeed = 1f;
+        enemyCreate.speedBonusTime = Panel("speedBonusTime", mainUI);
 
         // Mana, summon and upgrade tables.
         unitCreate.MPLevelList = Table(i => i + 1);
@@ -372,6 +373,12 @@ public static class Scenes
         eventUnits.chestScreen = chest;
         Btn("nomalEventDiaBonusButton", chest.transform, eventUnits.nomalEventDiaBonusButton);
         Btn("AdEventDiaBonusNumButton", chest.transform, eventUnits.AdEventDiaBonusNumButton);
+        eventUnits.helldonText = Panel("helldonText", mainUI);
+        eventUnits.SummonBonusTimeIcon = Panel("SummonBonusTimeIcon", mainUI);
+        eventUnits.SummonBonusTimeText = Txt("SummonBonusTimeText", eventUnits.SummonBonusTimeIcon.transform);
+        eventUnits.Speed8XTimeINGameText = Txt("Speed8XTimeINGameText", enemyCreate.speedBonusTime.transform);
+        eventUnits.aDchestBonusTimeText = Txt("aDchestBonusTimeText", chest.transform);
+        eventUnits.nomalchestBonusTimeText = Txt("nomalchestBonusTimeText", chest.transform);
         Fill(eventUnits, cash.transform);
 
         GameObject sell = Panel("UnitSellScreen", mainUI);

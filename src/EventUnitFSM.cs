@@ -43,6 +43,7 @@ public class EventUnitFSM : MonoBehaviour
         {
             EventUnitManager.instance.chestBonusTimeScreenOpen(this);
             EventUnitAni();
+            QuestManager.instance.MimicCount();
         }
         if (EventUnitNum == 2)
         {

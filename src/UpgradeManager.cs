@@ -160,6 +160,8 @@ public class UpgradeManager : MonoBehaviour
 
                 Princess = GameObject.FindWithTag("Princess");
 
+                // The level rises first, so the HP just paid for shows at once.
+                princessUpLevel++;
                 PlayerParams PrincessParams = Princess.GetComponent<PlayerParams>();
                 PrincessParams.InitParams();
 
@@ -168,9 +170,6 @@ public class UpgradeManager : MonoBehaviour
                 PlayerPrefs.SetInt("diaTogoldCount", CollectionUp.instance.diaTogoldCount);
 
 
-                //업글 
-
-                princessUpLevel++;
                 float princessHPCost01 = 0;
                 princessHPCost01 = UnitCreate.instance.MPLevelList[princessUpLevel] * costLevel * UnitCreate.instance.MPLevelList[princessUpLevel];
 
