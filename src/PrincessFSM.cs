@@ -141,7 +141,7 @@ public class PrincessFSM : MonoBehaviour
 
 	/// <summary>
 	/// Script and Script01 are reallocated here, so any text set in the Inspector is discarded;
-	/// DialogueTrans must run afterwards to fill them or the bubbles show null text.
+	/// DialogueTrans, at the end, fills them in the saved language.
 	/// </summary>
 	void Start () {
 
@@ -183,7 +183,7 @@ public class PrincessFSM : MonoBehaviour
 		// Starts the self-restarting chatter loop; it runs for the lifetime of this component.
 		StartCoroutine(RandomDialogue());
 
-
+		DialogueTrans();
 
 	}
 

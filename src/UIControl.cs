@@ -100,10 +100,17 @@ public class UIControl : MonoBehaviour
             ReviewScreenIcon.SetActive(false);
         }
 
+        // Signs in once as the Game scene starts, so the cloud save buttons can work.
+        PlatformManager.Account.Initialize();
+        PlatformManager.Account.Authenticate((PlatformResult res, string msg) =>
+        {
+            UILogText01.text = "Authenticate : " + res + " " + msg;
+        });
     }
 
     public void OpenSavedGame()
     {
+        PlatformManager.Cloud.OpenSavedGame();
     }
 
 
@@ -114,6 +121,7 @@ public class UIControl : MonoBehaviour
 
     public void OnSaveCloud()
     {
+        PlatformManager.Cloud.SaveGame();
     }
 
     /// <summary>

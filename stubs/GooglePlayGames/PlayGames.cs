@@ -12,12 +12,24 @@ namespace GooglePlayGames
     public class PlayGamesPlatform : ISocialPlatform, ILocalUser
     {
         public static bool DebugLogEnabled;
-        public static bool signInFails;
-        public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+        static bool signInFails;
+        public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
 
         bool signedIn;
 
         public ISavedGameClient SavedGame { get; } = new SavedGameClient();
+
+        // Only a test's own calls: sign out, with the next sign-in failing if asked, or empty the saves.
+        public static void SignOutForTest(bool failNextSignIn)
+        {
+            signInFails = failNextSignIn;
+            Instance.signedIn = false;
+        }
+
+        public static void ClearSavesForTest()
+        {
+            Instance = new PlayGamesPlatform();
+        }
         public ILocalUser localUser { get { return this; } }
         public bool authenticated { get { return signedIn; } }
 
@@ -68,8 +80,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public enum SelectUIStatus
     {
         SavedGameSelected = 1,
-        UserClosedUI = 2,
-        AuthenticationError = -3
+        UserClosedUI = 2
     }
 
     public enum ConflictResolutionStrategy
@@ -140,7 +151,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
-            if (!PlayGamesPlatform.Instance.authenticated) { callback(SelectUIStatus.AuthenticationError, null); return; }
             foreach (Save save in saves.Values)
             {
                 callback(SelectUIStatus.SavedGameSelected, save);
