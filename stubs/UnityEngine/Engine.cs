@@ -91,12 +91,6 @@ namespace UnityEngine
             dirty = true;
         }
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-            dirty = true;
-        }
-
         public static void Save()
         {
             if (!dirty || filePath == null) return;
@@ -139,17 +133,13 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class Coroutine : YieldInstruction
+    public class Coroutine
     {
         internal MonoBehaviour owner;
         internal System.Collections.IEnumerator routine;

@@ -11,7 +11,6 @@ namespace UnityEngine
         public Vector3(float x, float y) : this(x, y, 0f) { }
 
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
-        public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
         public static void Destroy(Object obj) { PlayerLoop.Destroy(obj); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)PlayerLoop.Instantiate(original); }
@@ -50,8 +48,6 @@ namespace UnityEngine
             AttachRaw(transform);
             PlayerLoop.Register(this);
         }
-
-        public GameObject() : this("New Game Object") { }
 
         public bool activeSelf { get { return active; } }
 
