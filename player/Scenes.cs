@@ -127,6 +127,7 @@ public static class Scenes
         go.AddComponent<UnitAni>();
         PlayerParams param = go.AddComponent<PlayerParams>();
         param.unitname = unitNum.ToString();
+        param.unitNum = unitNum;
         HpBar(param);
         UnitFSM fsm = go.AddComponent<UnitFSM>();
         fsm.UnitNum = unitNum;

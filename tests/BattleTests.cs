@@ -184,7 +184,10 @@ public class BattleTests
     public void DemonsPayTheirCollectionIncome()
     {
         Game.ToGame("transNum=2", "tutorialScreenNum=2", "curcount=1", "data0=3");
-        Assert.True(Game.WaitFor(() => Gold() == 6, 31f));
+        // Demon 3 pays every 30 + 2 * 3 = 36 s, the first time too.
+        Player.Wait(35.5f);
+        Assert.Equal(0, Gold());
+        Assert.True(Game.WaitFor(() => Gold() == 6, 1f));
         Assert.Contains("plusGolds(Clone)/Text: +6", Player.Show());
         Assert.True(Game.WaitFor(() => Gold() == 12, 37f));
     }
