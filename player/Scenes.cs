@@ -420,7 +420,7 @@ public static class Scenes
         Btn("tutorialScreenOpen", pause.transform, ui.tutorialScreenOpen);
         Btn("volumecontrolMute", pause.transform, sound.volumecontrolMute);
         sound.SoundOnOff = Txt("SoundOnOff", pause.transform);
-        Btn("OpenAwake", pause.transform, ui.OpenAwake);
+        Btn("OpenAwake", pause.transform, () => { ui.ResumeGame(); ui.OpenAwake(); });
         Btn("OnSaveCloud", pause.transform, ui.OnSaveCloud);
         Btn("OpenSavedGame", pause.transform, ui.OpenSavedGame);
 

@@ -168,5 +168,7 @@ public class StartTests
         Player.Press("PauseGame");
         Player.Press("OpenAwake");
         Assert.Equal("Awake", PlayerLoop.activeScene);
+        Player.Wait(3.1f);
+        Assert.Equal("Game", PlayerLoop.activeScene);
     }
 }
