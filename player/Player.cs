@@ -118,10 +118,15 @@ public static class Player
         GameObject go = Find(path);
         Button button = go == null ? null : go.GetComponent<Button>();
         if (button == null) return "no button " + path;
-        if (!go.activeInHierarchy) return path + " is inactive";
-        if (!button.interactable) return path + " is not interactable";
-        PlayerLoop.Step(button.onClick.Invoke);
-        return "pressed " + path;
+        // Checked at the moment of the click, after the step's Update has refreshed the buttons.
+        string answer = "pressed " + path;
+        PlayerLoop.Step(() =>
+        {
+            if (!go.activeInHierarchy) answer = path + " is inactive";
+            else if (!button.interactable) answer = path + " is not interactable";
+            else button.onClick.Invoke();
+        });
+        return answer;
     }
 
     // Press at the first point, move to the second, release: a step each.

@@ -124,8 +124,9 @@ public class EconomyTests : IDisposable
         Player.Press("QuestScroll/0/thisButton");
         Assert.Equal(10, Dia());
         Assert.Equal(0, PlayerPrefs.GetInt("QuestCount1"));
-        Player.Wait(0.1f);
-        Assert.False(Game.Enabled("QuestScroll/0/thisButton"));
+        // A second press right after is refused at the moment of the click.
+        Assert.Equal("QuestScroll/0/thisButton is not interactable", Player.Press("QuestScroll/0/thisButton"));
+        Assert.Equal(10, Dia());
     }
 
     [Fact]
