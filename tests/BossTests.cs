@@ -120,6 +120,20 @@ public class BossTests
         Assert.NotNull(Boss());
     }
 
+    // A wave enemy already due walks into the arena, where the boss meteor's click throws: the
+    // player logs it, counts it and goes on reading commands.
+    [Fact]
+    public void AClickThatThrowsIsLoggedAndThePlayerGoesOn()
+    {
+        Game.Launch("transNum=2", "tutorialScreenNum=2", "StageLevel=50", "BossTutorialScreenOnNUM=3");
+        string[] lines = { "wait 4.5", "press BossScreenOpen", "press Boss01Event", "press BossScriptEvent_b", "press BossScriptEvent_b", "press BossScriptEvent_b", "wait 3.1" };
+        foreach (string line in lines) Player.Run(line);
+        Assert.True(Player.Run("press MeteorSoloAni"));
+        Assert.Equal(1, PlayerLoop.exceptions);
+        Player.Run("wait 1");
+        Assert.True(BossManager.instance.bossing);
+    }
+
     [Fact]
     public void NoAutoFeatureAndNoIncomeDuringTheFight()
     {

@@ -361,7 +361,16 @@ namespace UnityEngine
                 Triggers();
             }
             foreach (MonoBehaviour b in current) if (b.started && Runs(b)) Call(b, "Update");
-            if (input != null) input();
+            // An exception thrown by a click is logged, as the engine's UI events do, and the loop goes on.
+            try
+            {
+                if (input != null) input();
+            }
+            catch (Exception e)
+            {
+                exceptions++;
+                Debug.LogException(e);
+            }
 
             foreach (Coroutine co in coroutines.ToArray())
             {
