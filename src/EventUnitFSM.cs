@@ -43,7 +43,6 @@ public class EventUnitFSM : MonoBehaviour
         {
             EventUnitManager.instance.chestBonusTimeScreenOpen(this);
             EventUnitAni();
-            QuestManager.instance.MimicCount();
         }
         if (EventUnitNum == 2)
         {

@@ -309,6 +309,7 @@ public class EventUnitManager : MonoBehaviour
     {
         AllEventUnitScreenClose();
         UpgradeManager.instance.DiaUp(aDdiaBonus);
+        QuestManager.instance.MimicCount();
         if(curUnit != null)
         curUnit.EventUnitDead(); //현재 이벤트유닛아 사라짐.
     }
@@ -317,6 +318,7 @@ public class EventUnitManager : MonoBehaviour
     {
         AllEventUnitScreenClose();
         UpgradeManager.instance.DiaUp(nomaldiaBonus);
+        QuestManager.instance.MimicCount();
         if (curUnit != null)
             curUnit.EventUnitDead(); //현재 이벤트유닛아 사라짐.
     }

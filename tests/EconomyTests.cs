@@ -150,9 +150,12 @@ public class EconomyTests : IDisposable
         GameObject chest = WaitForEventUnit("MimicChest");
         Drop(chest);
         Assert.True(Game.Shown("chestScreen"));
-        Assert.Equal(1, Quest(8));
+        // The chest counts once, when it pays and goes, however often it is dropped.
+        Drop(chest);
+        Assert.Equal(0, Quest(8));
         Player.Press("nomalEventDiaBonusButton");
         Assert.Equal(10, Dia());
+        Assert.Equal(1, Quest(8));
         Assert.True(chest == null);
 
         chest = WaitForEventUnit("MimicChest");
