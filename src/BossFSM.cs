@@ -196,7 +196,7 @@ public class BossFSM : MonoBehaviour
             player = GameObject.FindWithTag("Princess").transform;
         }
         // Beyond chaseDistance the boss walks straight at the target at moveSpeed units per
-        // second. Inside it, the boss switches to Chase, which only waits until the target is
+        // second. Inside it, the boss switches to Chase, which walks on until the target is
         // within attackDistance.
         if (GetDistanceFromPlayer() >= chaseDistance)
         {
@@ -222,6 +222,11 @@ public class BossFSM : MonoBehaviour
 
     private void ChaseState()
     {
+        if (player == null)
+        {
+            ChangeState(State.Idle);
+            return;
+        }
         if (GetDistanceFromPlayer() < attackDistance)
         {
             playerParams = player.gameObject.GetComponent<PlayerParams>();
@@ -230,6 +235,10 @@ public class BossFSM : MonoBehaviour
             ani.SetTrigger("Attack");
 
             ChangeState(BossFSM.State.Attack);
+        }
+        else
+        {
+            MoveToDestination();
         }
     }
 
@@ -241,7 +250,10 @@ public class BossFSM : MonoBehaviour
             ani.SetTrigger("Attack");
             check = true;
 
-            playerParams = player.gameObject.GetComponent<PlayerParams>();
+            if (player != null)
+            {
+                playerParams = player.gameObject.GetComponent<PlayerParams>();
+            }
         }
         if (player == null)
         {

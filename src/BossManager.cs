@@ -547,9 +547,11 @@ public class BossManager : MonoBehaviour
             BossTutorialScreenOn = 1;
         }
         Princess.transform.position = new Vector3(transform.position.x, transform.position.y - 2.8f, 0);
-        // While the tutorial is open, the summon waits for BossTutorialScreenClose. Otherwise the
-        // boss appears 3 seconds after loading starts (2 + 1).
-        if (BossTutorialScreenOn == 0)
+        // While the tutorial is open, the summon waits for BossTutorialScreenClose, even when it
+        // is closed during the wait. Otherwise the boss appears 3 seconds after loading starts
+        // (2 + 1).
+        bool tutorialShown = BossTutorialScreenOn == 0;
+        if (tutorialShown)
         {
             BossTutorialScreen.SetActive(true);
             BossTutorialScreenOnNUM++; 
@@ -560,7 +562,7 @@ public class BossManager : MonoBehaviour
         BossBG.SetActive(true);
         BossLoadingScreen.SetActive(false);
         BossGameUI.SetActive(true);
-        if (BossTutorialScreenOn == 1)
+        if (!tutorialShown)
         {
             yield return new WaitForSeconds(1f);
             BossSummon();

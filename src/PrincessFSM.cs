@@ -208,7 +208,7 @@ public class PrincessFSM : MonoBehaviour
             demonkingplus = Instantiate(UnitCreate.instance.dialogue);
             demonkingplus.transform.position = new Vector3(transform.position.x, transform.position.y - 4f, 0f);
             demonkingplus.SetActive(true);
-            demonkingplus.GetComponent<TextReceive>().dialogueText.text = "아직 무리였나보구나..";
+            demonkingplus.GetComponent<TextReceive>().dialogueText.text = Script01[0];
             // demonkingplus is a field, so a second death within 2.5 s overwrites it and the first
             // bubble is never destroyed.
             StartCoroutine(BossLose());
@@ -310,7 +310,7 @@ public class PrincessFSM : MonoBehaviour
 
 		GameObject plus = Instantiate(UnitCreate.instance.dialogue);
 
-		plus.GetComponent<TextReceive>().dialogueText.text = "곧 인간들이 들이닥칠거야";
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[1];
 
 		plus.transform.position = new Vector3(transform.position.x, transform.position.y + 2.8f, 0f);
 
@@ -322,7 +322,7 @@ public class PrincessFSM : MonoBehaviour
 
 		plus.SetActive(true);
 
-		plus.GetComponent<TextReceive>().dialogueText.text = "빨리 소환해야돼!";
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[2];
 
 		yield return new WaitForSeconds(2f);
 
@@ -332,7 +332,7 @@ public class PrincessFSM : MonoBehaviour
 
 		plus.SetActive(true);
 
-		plus.GetComponent<TextReceive>().dialogueText.text = "마나가 너무 늦게 차잖아.";
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[3];
 
 		yield return new WaitForSeconds(2f);
 
@@ -341,7 +341,7 @@ public class PrincessFSM : MonoBehaviour
 
 		plus.SetActive(true);
 
-		plus.GetComponent<TextReceive>().dialogueText.text = "아파 ㅠ";
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[4];
 
 		yield return new WaitForSeconds(2f);
 
@@ -375,22 +375,22 @@ public class PrincessFSM : MonoBehaviour
 
 		GameObject plus = Instantiate(UnitCreate.instance.dialogue);
 		plus.transform.position = new Vector3(transform.position.x, transform.position.y + 2.8f, 0f);
-		plus.GetComponent<TextReceive>().dialogueText.text = "너무 작은 애가 나왔어..";		
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[5];		
 		yield return new WaitForSeconds(2.5f);
 		plus.SetActive(false);
 		yield return new WaitForSeconds(2f);
 		plus.SetActive(true);
-		plus.GetComponent<TextReceive>().dialogueText.text = "조금 더 버텨줘!";
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[6];
 		yield return new WaitForSeconds(2f);
 		plus.SetActive(false);
 		yield return new WaitForSeconds(8f);
 		plus.SetActive(true);
-		plus.GetComponent<TextReceive>().dialogueText.text = "...너무 힘들어";
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[7];
 		yield return new WaitForSeconds(2f);
 		plus.SetActive(false);
 		yield return new WaitForSeconds(4f);
 		plus.SetActive(true);
-		plus.GetComponent<TextReceive>().dialogueText.text = "더 강한 녀석을 소환해야겠어.";
+		plus.GetComponent<TextReceive>().dialogueText.text = Script01[8];
 		yield return new WaitForSeconds(2f);
 
 		Destroy(plus);

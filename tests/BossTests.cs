@@ -8,7 +8,7 @@ public class BossTests
     static GameObject Boss() { return Game.Find("Boss1(Clone)"); }
 
     // Opens the boss screen once the waves run, starts boss 1 and steps through its three lines.
-    static void StartBoss(params string[] prefs)
+    static void LoadBoss(params string[] prefs)
     {
         Game.ToGame(prefs);
         Player.Wait(5f);
@@ -22,6 +22,11 @@ public class BossTests
         Player.Press("BossScriptEvent_b");
         Assert.True(Game.Shown("BossLoadingScreen"));
         Assert.False(Game.Shown("MainGameUI"));
+    }
+
+    static void StartBoss(params string[] prefs)
+    {
+        LoadBoss(prefs);
         Player.Wait(2f);
         Assert.True(Game.Shown("BossGameUI"));
     }
@@ -79,7 +84,7 @@ public class BossTests
         Assert.True(Game.WaitFor(() => princess.isDead, 30f));
         Player.Wait(0.1f);
         Assert.Null(Boss());
-        Assert.Contains("dialogue(Clone)/dialogueText: 아직 무리였나보구나..", Player.Show());
+        Assert.Contains("dialogue(Clone)/dialogueText: I guess it was still unreasonable.", Player.Show());
         Player.Wait(4.6f);
         AssertFieldBack();
         Assert.Equal(princess.maxHp, princess.curHp);
@@ -92,6 +97,19 @@ public class BossTests
         AssertFieldBack();
         Assert.Null(Boss());
         Assert.Equal(0, UpgradeManager.instance.diacost);
+    }
+
+    // The tutorial closed while the arena loads brings one boss, which walks up to the princess
+    // standing still and attacks her.
+    [Fact]
+    public void OneBossComesAndWalksUpToThePrincess()
+    {
+        LoadBoss("transNum=2", "tutorialScreenNum=2", "StageLevel=50");
+        Player.Press("BossTutorialScreenClose");
+        Player.Wait(3.1f);
+        Assert.Equal(1, Game.Count("Boss1(Clone)"));
+        BossFSM boss = Boss().GetComponent<BossFSM>();
+        Assert.True(Game.WaitFor(() => boss.currentState == BossFSM.State.Attack, 5f));
     }
 
     [Fact]

@@ -49,7 +49,7 @@ public class StartTests
 
         Player.Press("tutorialScreenClose");
         Player.Wait(0.5f);
-        Assert.Contains("곧 인간들이 들이닥칠거야", Player.Show());
+        Assert.Contains("Humans will be coming soon", Player.Show());
         Player.Wait(1.6f);
         Assert.True(Game.Shown("dialogue_guide"));
         Assert.True(Game.WaitFor(() => Game.Count("Enemy(Clone)") > 0, 7f));
@@ -57,7 +57,7 @@ public class StartTests
         Assert.Equal("pressed RandomUnitCreate", Player.Press("RandomUnitCreate"));
         Assert.Equal(2, PlayerPrefs.GetInt("tutorialScreenNum"));
         Player.Wait(1f);
-        Assert.Contains("너무 작은 애가 나왔어..", Player.Show());
+        Assert.Contains("She is too small a kid ....", Player.Show());
 
         Game.Relaunch();
         Player.Wait(3.1f);
