@@ -197,6 +197,10 @@ public class PlatformManager {
             // built.
             JsonSerializerSettings setting = new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.None };
             cloudData = JsonConvert.DeserializeObject<CloudData>(cloud_data_json, setting);
+            // A new, empty save file holds no data, so there is nothing to load.
+            if (cloudData == null) {
+                return;
+            }
 
 			CloudLoad();
         }

@@ -69,6 +69,12 @@ public class CloudLanguageTests : IDisposable
         Assert.Equal("OnRecvSavedGameUI : UserClosedUI", Game.Text("UILogText01"));
         Assert.Equal("", Game.Text("UILogText06"));
         Assert.Equal(500, PlayerPrefs.GetInt("goldcost"));
+
+        // Loading opens the save file; a new one is empty and gives nothing to load.
+        PlatformManager.Cloud.LoadGame();
+        Assert.Equal("OnRecvBinaryData : Success", Game.Text("UILogText05"));
+        Assert.Equal("", Game.Text("UILogText06"));
+        Assert.Equal(500, PlayerPrefs.GetInt("goldcost"));
     }
 
     [Fact]
