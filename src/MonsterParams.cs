@@ -39,9 +39,10 @@ public class MonsterParams : CharactorParams {
 		exp = 10;
 		// Upper bound is exclusive for ints, so the reward is 10 to 30.
 		rewardMoney = UnityEngine.Random.Range(10,31);
-		// Wave 10 is the boss wave, so boss monsters get double HP.
+		// Wave 10 is the boss wave, so boss monsters get double HP and start with all of it.
 		if (curStage2 == 10) {
 			maxHp = maxHp*2;
+			curHp = maxHp;
 		}
         HPInspector = maxHp;
 		isDead = false;

@@ -825,7 +825,8 @@ public class UnitCreate : MonoBehaviour {
 					bonusRange = 0;
 				}
 				// Random Integer 배열 안에서 랜덤으로 악마를 소환
-				int ran = UnityEngine.Random.Range (0, unitSummonLevel + 1+bonusRange);
+				// The bonus range stops at the last demon prefab.
+				int ran = UnityEngine.Random.Range (0, Mathf.Min (unitSummonLevel + 1+bonusRange, Unit.Length));
 				// unit Prefab 이 소환
 				GameObject newUnit = (GameObject)Instantiate (Unit [ran]);
 				
@@ -956,9 +957,9 @@ public class UnitCreate : MonoBehaviour {
 		SaveUnits = GameObject.FindGameObjectsWithTag("Unit");
 		SaveUnitsNum = new int[SaveUnits.Length];
 		SaveUnitsbool = new int[SaveUnits.Length];
-		// The curcount key is written each pass, so it ends equal to the number of units. Keys
-		// from a larger earlier save are left behind but are not read, because Load stops at
-		// curcount.
+		// The curcount key ends equal to the number of units, 0 when none are left. Keys from a
+		// larger earlier save are left behind but are not read, because Load stops at curcount.
+		PlayerPrefs.SetInt ("curcount", SaveUnits.Length);
 		for (int i = 0 ; i < SaveUnitsNum.Length ; ) {
 			SaveUnitsNum[i]  = SaveUnits [i].GetComponent<UnitFSM> ().UnitNum;
 			if (SaveUnits [i].GetComponent<UnitFSM> ().SelectProtect == true) {

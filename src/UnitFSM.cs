@@ -138,15 +138,15 @@ public class UnitFSM : MonoBehaviour
 
 
     /// <summary>
-    /// Clears Select and the circle on saved units, then selects this one for 20 s. The loop stops
-    /// at the first null entry, so units after it keep their state.
+    /// Clears Select and the circle on saved units, skipping entries already destroyed, then
+    /// selects this one for 20 s.
     /// </summary>
     public void SelectPlayer()
     {
         foreach (GameObject a in UnitCreate.instance.SaveUnits)
         {
             if(a == null){
-                return;
+                continue;
             }
             a.GetComponent<UnitFSM>().SelectStar.GetComponent<SpriteRenderer>().color = new Color32(224, 187, 91, 255);
 
@@ -167,7 +167,9 @@ public class UnitFSM : MonoBehaviour
 
         Select = true;
         UnitCreate.instance.sellinfo.SetActive(false);
-        StartCoroutine(SelectFactory());
+        // A new selection restarts the 20 s, so an earlier one does not end it.
+        StopCoroutine("SelectFactory");
+        StartCoroutine("SelectFactory");
     }
     IEnumerator SelectFactory()
     {
@@ -234,7 +236,7 @@ public class UnitFSM : MonoBehaviour
     /// </summary>
     IEnumerator ShowHitEffect()
     {//히트이펙트
-        Effect = Instantiate(attEffect);
+        GameObject hitEffect = Effect = Instantiate(attEffect);
         if (Enemy != null)
         {
             Effect.transform.position = new Vector3(Enemy.position.x, Enemy.position.y + 0.5f, 0f);
@@ -244,7 +246,7 @@ public class UnitFSM : MonoBehaviour
             Effect.transform.position = new Vector3(0f, 20f, 0f);
         }
         yield return new WaitForSeconds(1f);
-        Destroy(Effect);
+        Destroy(hitEffect);
     }
     void UpdateState()
     {
@@ -447,7 +449,7 @@ public class UnitFSM : MonoBehaviour
     {
         if (DeadStateCount > 40)
         {
-            ani.SetTrigger("Attack");
+            ani.SetTrigger("Idle");
             DeadStateCount = 0;
 
         }
@@ -486,11 +488,10 @@ public class UnitFSM : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
         // With no target, whatever collider overlaps becomes the target regardless of tag, and
-        // merging is skipped for that overlap.
+        // a dragged unit still merges on that overlap.
         if (Enemy == null)
         {
             Enemy = other.gameObject.transform;
-            return;
         }
 
         if (isDragUnit)

@@ -21,10 +21,8 @@ public class BattleTests
         Player.Drag(at.x, at.y, at.x, at.y);
     }
 
-    // A merge needs a target on the field, which every demon keeps while enemies are about.
     static void DragOnto(GameObject from, GameObject to)
     {
-        Assert.True(Game.WaitFor(() => Game.Count("Enemy(Clone)") > 0, 10f));
         Player.Drag(from.transform.position.x, from.transform.position.y, to.transform.position.x, to.transform.position.y);
         Player.Wait(0.1f);
     }
@@ -104,6 +102,25 @@ public class BattleTests
         Assert.Equal("The summon slots are full!", Game.Text("summmonInfoText"));
     }
 
+    // During the summon bonus the range stops at the last demon.
+    [Fact]
+    public void TheSummonBonusReachesTheLastDemonAndNoFurther()
+    {
+        Game.ToGame("transNum=2", "tutorialScreenNum=2", "SummonLevel=8", "MPCoolLevel=39", "slotCount=70");
+        Player.Press("CashShopOpen");
+        Player.Press("AdEventSummonBonusNumButton");
+        Player.Press("CashShopClose");
+        Player.Wait(1f);
+        for (int i = 0; i < 30; i++)
+        {
+            Player.Press("RandomUnitCreate");
+            Player.Wait(1f);
+        }
+        Assert.Equal(30, Units().Length);
+        Assert.NotNull(Unit("10"));
+        Assert.Equal(0, PlayerLoop.exceptions);
+    }
+
     [Fact]
     public void TwoEqualDemonsMergeIntoTheNext()
     {
@@ -166,6 +183,12 @@ public class BattleTests
         Player.Press("UnitSell");
         Assert.Null(Unit("9"));
         Assert.Equal(2 + 40, Gold());
+
+        // With every demon sold, none comes back on the next launch.
+        Player.Wait(0.1f);
+        Game.Relaunch();
+        Player.Wait(3.3f);
+        Assert.Empty(Units());
     }
 
     [Fact]

@@ -73,7 +73,12 @@ public class StartTests
             if (until()) return true;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
-                if (seen.Add(enemy)) Assert.True(Mathf.Abs(enemy.transform.position.y - 4f) < 0.2f);
+                // Once its Start has run, every enemy stands at the spawn line with full HP, the
+                // doubled HP of wave 10 too.
+                MonsterParams param = enemy.GetComponent<MonsterParams>();
+                if (param.maxHp == 0 || !seen.Add(enemy)) continue;
+                Assert.True(Mathf.Abs(enemy.transform.position.y - 4f) < 0.2f);
+                Assert.Equal(param.maxHp, param.curHp);
             }
             return false;
         }, seconds));

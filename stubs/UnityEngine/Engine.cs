@@ -146,6 +146,7 @@ namespace UnityEngine
         internal double resumeAt;
         internal long resumeStep;
         internal bool done;
+        internal string methodName;
     }
 
     [AttributeUsage(AttributeTargets.Field)]

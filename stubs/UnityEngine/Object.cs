@@ -158,8 +158,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine((IEnumerator)PlayerLoop.FindMessage(GetType(), methodName, 0).Invoke(this, null));
+            Coroutine co = StartCoroutine((IEnumerator)PlayerLoop.FindMessage(GetType(), methodName, 0).Invoke(this, null));
+            if (co != null) co.methodName = methodName;
+            return co;
         }
+
+        // Stops this behaviour's coroutines that were started by that method name.
+        public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutine(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

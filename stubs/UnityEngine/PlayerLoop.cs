@@ -314,6 +314,11 @@ namespace UnityEngine
             behaviours.Remove(b);
         }
 
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (Coroutine co in coroutines) if (co.owner == owner && co.methodName == methodName) co.done = true;
+        }
+
         internal static IEnumerable<CircleCollider2D> ActiveColliders()
         {
             foreach (GameObject go in sceneObjects)
