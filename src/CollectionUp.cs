@@ -241,7 +241,9 @@ public class CollectionUp : MonoBehaviour
 
 
 
-            collectionUpLists.buttoncount = collectionUpLists.count;
+            // Only a level that has moved past the tracker resets it, so unchanged entries keep
+            // their notice state.
+            collectionUpLists.buttoncount = Mathf.Max(collectionUpLists.buttoncount, collectionUpLists.count);
 
             itemControl.icon.sprite = collectionUpLists.image;
 

@@ -199,14 +199,15 @@ public class DragAndDrop : MonoBehaviour {
         }
 
         // After 0.05 seconds the collider goes solid again.
-        StartCoroutine(isTriggerCheck());
+        StartCoroutine(isTriggerCheck(draggedObject));
 
 
 
 
     }
 
-    IEnumerator isTriggerCheck()
+    // Takes the dropped object, so picking up another one during the wait does not change it.
+    IEnumerator isTriggerCheck(GameObject draggedObject)
     {
         yield return new WaitForSeconds(0.05f);
 

@@ -182,10 +182,10 @@ public class UIControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Input.GetKeyDown is tied to frame updates, so polling it in FixedUpdate can miss or repeat
-    /// presses. Escape, the Android back key, opens the quit prompt.
+    /// Input.GetKeyDown is tied to frame updates, so it is polled in Update. Escape, the Android
+    /// back key, opens the quit prompt.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {

@@ -139,6 +139,7 @@ public class UpgradeManager : MonoBehaviour
     {
         diacost = diacost - a;
         diacostText.text = "" + diacost.ToString("F0");
+        diacostText01.text = "" + diacost.ToString("F0");
         PlayerPrefs.SetInt("diacost", diacost);  
     }
 
@@ -250,6 +251,7 @@ public class UpgradeManager : MonoBehaviour
     {
         goldcost = goldcost - Gold;
         goldcostText.text = "" + goldcost.ToString("F0");
+        goldcostText01.text = "" + goldcost.ToString("F0");
         PlayerPrefs.SetInt("goldcost", goldcost); // 골드
     }
 
