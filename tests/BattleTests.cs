@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4 to 10, 14 and 21: combat, mana and summon, merge, select and sell, income, recovery, meteor,
-// auto features and the princess's death.
+// Combat, mana and summon, merge, select and sell, income, recovery, meteor, auto features and the
+// princess's death.
 public class BattleTests
 {
     static PlayerParams Princess() { return GameObject.FindWithTag("Princess").GetComponent<PlayerParams>(); }

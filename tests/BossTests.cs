@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job 20: bosses.
+// Bosses.
 public class BossTests
 {
     static GameObject Boss() { return Game.Find("Boss1(Clone)"); }

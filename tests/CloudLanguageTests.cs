@@ -3,7 +3,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
-// Jobs 23 and 24: cloud save and language in play.
+// Cloud save and language in play.
 public class CloudLanguageTests : IDisposable
 {
     public CloudLanguageTests()

@@ -4,8 +4,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 11 to 13 and 15 to 19: upgrades, collection, quests, event units, ad bonuses, purchases,
-// diamonds to gold and spawn speed.
+// Upgrades, collection, quests, event units, ad bonuses, purchases, diamonds to gold and spawn speed.
 public class EconomyTests : IDisposable
 {
     public EconomyTests()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2, 3 and 22: language choice, tutorial, waves and stages, screens and settings.
+// Language choice, tutorial, waves and stages, screens and settings.
 public class StartTests
 {
     [Fact]
