@@ -81,7 +81,7 @@ public class BossFSM : MonoBehaviour
 
     public void MeteoTouch()
     {
-        GameObject meteorEffect = Instantiate(UnitCreate.instance.MeteorEffect) as GameObject;
+        GameObject meteorEffect = Instantiate(UnitCreate.instance.MeteorEffect);
         meteorEffect.transform.position = this.transform.position;
     }
 

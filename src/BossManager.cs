@@ -128,12 +128,12 @@ public class BossManager : MonoBehaviour
 
         // Two speech bubbles are made once and reused for every line. The princess bubble sits 2.8
         // units above this object and the demon king bubble 4.5 units below.
-        princessplus = Instantiate(UnitCreate.instance.dialogue) as GameObject;
+        princessplus = Instantiate(UnitCreate.instance.dialogue);
         princessplus.SetActive(false);
 
         princessplus.transform.position = new Vector3(transform.position.x, transform.position.y + 2.8f, 0);
 
-        demonkingplus = Instantiate(UnitCreate.instance.dialogue) as GameObject;
+        demonkingplus = Instantiate(UnitCreate.instance.dialogue);
         demonkingplus.transform.position = new Vector3(transform.position.x, transform.position.y - 4.5f, 0);
         demonkingplus.SetActive(false);
     }
@@ -580,7 +580,7 @@ public class BossManager : MonoBehaviour
     {
         // BossNum is 1-based, set to 1–5 by the event methods, so BossUnits needs at least five
         // entries in boss order.
-        GameObject bossunit = Instantiate(BossUnits[BossNum-1]) as GameObject;
+        GameObject bossunit = Instantiate(BossUnits[BossNum-1]);
         bossunit.transform.position = BossPos.position;
         // F0 on an int prints plain digits, for example 1500 gives "1500".
         BossResultDiaText.text = string.Empty + BossResultDia.ToString("F0");

@@ -59,7 +59,7 @@ public class BossParams : CharactorParams
             HpTurnoff.gameObject.SetActive(true);
             // The bar width is the health fraction, for example 915 of 1830 gives 0.5. The bar is
             // hidden again at full health.
-            hpBar.rectTransform.localScale = new Vector3((float)curHp / (float)maxHp, 1, 1);
+            hpBar.rectTransform.localScale = new Vector3((float)curHp / maxHp, 1, 1);
         }
     }
 

@@ -212,7 +212,7 @@ public class UnitCreate : MonoBehaviour {
 		// SaveUnits and the save keys from the restored objects.
 		SaveUnit ();
 		// 기본 공주 유닛 생성
-		GameObject princessObject = (GameObject)Instantiate (princessUnit);
+		GameObject princessObject = Instantiate (princessUnit);
 		princessObject.transform.position = princessUnitPos.position;
 
 		initAutoTime ();
@@ -234,7 +234,7 @@ public class UnitCreate : MonoBehaviour {
 	}
 	public void MeteorSkillAni(){
 		// 몬스터 생성 범위 라인을 계산
-		GameObject meteor = (GameObject)Instantiate(MeteorEffect);
+		GameObject meteor = Instantiate(MeteorEffect);
 		float ax = UnityEngine.Random.RandomRange(-2.5f, 2.5f);
 		float ay = UnityEngine.Random.RandomRange (-5f, 3f);
 		meteor.transform.position = new Vector3 (ax, ay, 0);
@@ -312,7 +312,7 @@ public class UnitCreate : MonoBehaviour {
 		if (target == null) {
 			return;
 		}
-		GameObject meteor = (GameObject)Instantiate(MeteorEffect);
+		GameObject meteor = Instantiate(MeteorEffect);
 		meteor.transform.position = new Vector3 (target.transform.position.x, target.transform.position.y+0.5f, 0);
 	}
 	public void MeteorSoloAttackCalculate(){
@@ -590,7 +590,7 @@ public class UnitCreate : MonoBehaviour {
 	}
 	// 유닛 판매 텍스트
 	public void plusgold10Sec(int gold, Transform Unitpos){
-		GameObject goldText = (GameObject)Instantiate (plusGolds);
+		GameObject goldText = Instantiate (plusGolds);
 		goldText.transform.position = Unitpos.transform.position;
 		goldText.GetComponentInChildren<Text>().text ="+" + Mathf.Round (gold);
 	}
@@ -618,7 +618,7 @@ public class UnitCreate : MonoBehaviour {
 			// can differ by one: 3*5*3/10 pays 4, while the preview shows 4.5 rounded.
 			int gold = Convert.ToInt32 (UnitSellcurUnit.GetComponent<PlayerParams> ().unitname) * mixcostLevel * Convert.ToInt32 (UnitSellcurUnit.GetComponent<PlayerParams> ().unitname) / 10;
 			UnitSellGold = gold;
-			GameObject goldText = (GameObject)Instantiate (plusGolds);
+			GameObject goldText = Instantiate (plusGolds);
 			goldText.transform.position = UnitSellcurUnit.transform.position;
 			goldText.GetComponentInChildren<Text>().text ="+" + Mathf.Round (gold);
 			UpgradeManager.instance.AddToGold (gold);
@@ -714,7 +714,7 @@ public class UnitCreate : MonoBehaviour {
 		{
 			if (Unit != null && Unit.GetComponent<UnitFSM> ().dead == false) {
 				Unit.GetComponent<PlayerParams> ().HPUp (RecoveryList [RecoveryLevel]);
-				GameObject effect = (GameObject)Instantiate(RecoveryEffect);
+				GameObject effect = Instantiate(RecoveryEffect);
 				effect.transform.position = Unit.transform.position;
 			}
 		}
@@ -722,7 +722,7 @@ public class UnitCreate : MonoBehaviour {
 		// The princess heals five times the amount each demon receives. The call assumes an object
 		// tagged Princess exists.
 		princess.GetComponent<PlayerParams> ().HPUp (RecoveryList [RecoveryLevel]*5);
-		GameObject princessEffect = (GameObject)Instantiate(RecoveryEffect);
+		GameObject princessEffect = Instantiate(RecoveryEffect);
 		princessEffect.transform.position = princess.transform.position;
 		GetRecoveryMana ();
 	}
@@ -828,13 +828,13 @@ public class UnitCreate : MonoBehaviour {
 				// The bonus range stops at the last demon prefab.
 				int ran = UnityEngine.Random.Range (0, Mathf.Min (unitSummonLevel + 1+bonusRange, Unit.Length));
 				// unit Prefab 이 소환
-				GameObject newUnit = (GameObject)Instantiate (Unit [ran]);
+				GameObject newUnit = Instantiate (Unit [ran]);
 				
 				float x = UnityEngine.Random.Range (-0.025f, 0.025f); 
 				float y = UnityEngine.Random.Range (-0.01f, 0.01f);
 				// 몬스터 생성 범위 라인을 계산
 				newUnit.transform.position = new Vector3 (UnitSummonPos.position.x + x, UnitSummonPos.position.y + y, 0);
-				GameObject newEffect = (GameObject)Instantiate(summonEffect);
+				GameObject newEffect = Instantiate(summonEffect);
 				newEffect.transform.position = newUnit.transform.position;
 				StartCoroutine (Factory ());	
 				GameObject princess = GameObject.FindGameObjectWithTag ("Princess");
@@ -894,16 +894,16 @@ public class UnitCreate : MonoBehaviour {
 		if(unitNum < Unit.Length){
 			summmonInfo.SetActive (false);
 			// unit Prefab 이 소환
-			GameObject newUnit = (GameObject)Instantiate (Unit [unitNum]);
+			GameObject newUnit = Instantiate (Unit [unitNum]);
 			newUnit.transform.position = pos.position;
 
-			GameObject newEffect = (GameObject)Instantiate(summonEffect);
+			GameObject newEffect = Instantiate(summonEffect);
 			newEffect.transform.position = newUnit.transform.position;
 			// The merge reward is linear, unitNum * mixcostLevel * 2: merging two of number 3 with
 			// mixcostLevel 5 pays 30 gold. The new prefab is Unit[unitNum], which is the next
 			// demon up, because saved numbers are used as index + 1 on load.
 			int Goldall = unitNum*mixcostLevel * 2;
-			GameObject goldText = (GameObject)Instantiate (plusGolds);
+			GameObject goldText = Instantiate (plusGolds);
 			goldText.transform.position = pos.position;
 			goldText.GetComponentInChildren<Text>().text ="+" + Mathf.Round (Goldall);
 			UpgradeManager.instance.AddToGold (Goldall);
@@ -933,7 +933,7 @@ public class UnitCreate : MonoBehaviour {
 		for (int i = 0 ; i < SaveUnitsNum.Length ; i++) 
 		{ 
 			// Saved numbers are treated as index + 1, so a stored 0 would index -1.
-			GameObject newUnit = (GameObject)Instantiate (Unit [SaveUnitsNum[i]-1]);
+			GameObject newUnit = Instantiate (Unit [SaveUnitsNum[i]-1]);
 			if (SaveUnitsbool [i] == 1) {
 				// Protection is applied after 0.1 s so the new unit's components are ready first.
 				// That coroutine then saves again.
@@ -1007,14 +1007,14 @@ public class UnitCreate : MonoBehaviour {
 	// 업그레이드 버튼이 다른 곳에 있는 업그레이드 버튼을 건들이는 overlap 이 발생해 FixedUpdate 에서 업그레이드 됐는지 확인 하며 버튼 클릭 가능 여부 체크.
 	public void GoldButtonUpdate(){
 		if (MPLevelList [MPLevel] * costLevel * MPLevelList [MPLevel] > UpgradeManager.instance.goldcost) {
-			((Button)MPLevelbtn.GetComponent<Button> ()).interactable = false;
+			MPLevelbtn.GetComponent<Button> ().interactable = false;
 		} else {
 			// The hard-coded cap of 39 is separate from the table lengths used by the level-up
 			// methods.
 			if (MPLevel >= 39) {
-				((Button)MPLevelbtn.GetComponent<Button> ()).interactable = false;
+				MPLevelbtn.GetComponent<Button> ().interactable = false;
 			} else {
-				((Button)MPLevelbtn.GetComponent<Button> ()).interactable = true;
+				MPLevelbtn.GetComponent<Button> ().interactable = true;
 			}
 			// Each level reached for the first time while affordable triggers the shop notice
 			// once, because the counter then moves one ahead of the level.
@@ -1024,12 +1024,12 @@ public class UnitCreate : MonoBehaviour {
 			}
 		}
 		if (MPLevelList [MPCoolLevel] * costLevel * MPLevelList [MPCoolLevel] * 2 > UpgradeManager.instance.goldcost) {
-			((Button)MPCoolLevelbtn.GetComponent<Button> ()).interactable = false;
+			MPCoolLevelbtn.GetComponent<Button> ().interactable = false;
 		} else {
 			if (MPCoolLevel >= 39) {
-				((Button)MPCoolLevelbtn.GetComponent<Button> ()).interactable = false;
+				MPCoolLevelbtn.GetComponent<Button> ().interactable = false;
 			} else {
-				((Button)MPCoolLevelbtn.GetComponent<Button> ()).interactable = true;
+				MPCoolLevelbtn.GetComponent<Button> ().interactable = true;
 			}
 			if (MPCoolLevel == MPCoolLevelcount) {
 				UIControl.instance.ShopScreenNewOpen ();
@@ -1037,12 +1037,12 @@ public class UnitCreate : MonoBehaviour {
 			}
 		}
 		if (MPLevelList [RecoveryLevel] * costLevel * MPLevelList [RecoveryLevel] > UpgradeManager.instance.goldcost) {
-			((Button)RecoveryLevelbtn.GetComponent<Button> ()).interactable = false;
+			RecoveryLevelbtn.GetComponent<Button> ().interactable = false;
 		} else {
 			if (RecoveryLevel >= 39) {
-				((Button)RecoveryLevelbtn.GetComponent<Button> ()).interactable = false;
+				RecoveryLevelbtn.GetComponent<Button> ().interactable = false;
 			} else {
-				((Button)RecoveryLevelbtn.GetComponent<Button> ()).interactable = true;
+				RecoveryLevelbtn.GetComponent<Button> ().interactable = true;
 			}
 			if (RecoveryLevel == RecoveryLevelcount) {
 				UIControl.instance.ShopScreenNewOpen ();

@@ -313,7 +313,7 @@ public class UnitFSM : MonoBehaviour
             if (Mathf.Min(absmindist, absdist) == absdist){
                 mindist = dist;
                 Enemy = obj.transform;
-                float disten = Vector3.Distance(this.transform.position, ((Transform)Enemy).transform.position);
+                float disten = Vector3.Distance(this.transform.position, Enemy.position);
                 
                 if (disten <= attackDistance){
                     ChangeState(UnitFSM.State.Chase);   //추적 상태
