@@ -31,7 +31,7 @@ public class CameraShake : MonoBehaviour
 
     public void ShakeCamera()
     {
-        StartCoroutine(PlayerDead());
+        StartCoroutine(ShakeTime());
     }
 
     private void OnEnable()
@@ -41,7 +41,7 @@ public class CameraShake : MonoBehaviour
         originalPos = camTransform.localPosition;
     }
 
-    IEnumerator PlayerDead()
+    IEnumerator ShakeTime()
     {
         yield return new WaitForSeconds(0.04f);
         if (UnitCreate.instance.meteorCount != 0)
@@ -49,7 +49,7 @@ public class CameraShake : MonoBehaviour
             // The offset reaches up to shakeAmount in any direction, including z.
             camTransform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
             shake -= Time.deltaTime * decreaseFactor;
-            StartCoroutine(PlayerDead());
+            StartCoroutine(ShakeTime());
         }
         else
         {

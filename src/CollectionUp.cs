@@ -100,8 +100,8 @@ public class CollectionUp : MonoBehaviour
             int unitnameNum = Convert.ToInt32(collectionUpLists.unitname);
 
 
-            int Atk = 20 * (unitnameNum * unitnameNum);
-            int Mp = 4 * (unitnameNum * unitnameNum);
+            int Hp = 20 * (unitnameNum * unitnameNum);
+            int Atk = 4 * (unitnameNum * unitnameNum);
 
 
             collectionUpLists.count = PlayerPrefs.GetInt("CollCount" + collectionUpLists.unitname);
@@ -124,24 +124,24 @@ public class CollectionUp : MonoBehaviour
             int CountPlus = collectionUpLists.count + 1;
 
             // Stat at the next level, so the panel can show the gain from one more purchase.
-            int plusMp = Atk + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
+            int plusHp = Hp + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
             // Example for unit 1 at level 1: 20 + 1 + 1 + 1 = 23.
-            Atk = Atk + unitnameNum * collectionUpLists.count + (collectionUpLists.count * collectionUpLists.count) + (collectionUpLists.count * collectionUpLists.count);
-            itemControl.maxHp.text = Atk.ToString("F0");
+            Hp = Hp + unitnameNum * collectionUpLists.count + (collectionUpLists.count * collectionUpLists.count) + (collectionUpLists.count * collectionUpLists.count);
+            itemControl.maxHp.text = Hp.ToString("F0");
 
 
         
             // Gain from one level is unitnameNum + 4*count + 2; for unit 1 at level 1 that is 7.
-            int MpPlus = plusMp - Atk;
+            int HpPlus = plusHp - Hp;
 
 
-            itemControl.plushp.text = MpPlus.ToString("F0");
+            itemControl.plushp.text = HpPlus.ToString("F0");
 
 
-            int plusAtk = Mp + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
-            Mp = Mp + unitnameNum * collectionUpLists.count + (collectionUpLists.count * collectionUpLists.count) + (collectionUpLists.count * collectionUpLists.count);
-            itemControl.attack.text = Mp.ToString("F0");
-            int AtkPlus = plusAtk - Mp;
+            int plusAtk = Atk + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
+            Atk = Atk + unitnameNum * collectionUpLists.count + (collectionUpLists.count * collectionUpLists.count) + (collectionUpLists.count * collectionUpLists.count);
+            itemControl.attack.text = Atk.ToString("F0");
+            int AtkPlus = plusAtk - Atk;
             itemControl.plusatt.text = AtkPlus.ToString("F0");
 
 
@@ -235,8 +235,8 @@ public class CollectionUp : MonoBehaviour
             int unitnameNum = Convert.ToInt32(collectionUpLists.unitname);
 
 
-            int Atk = 20 * (unitnameNum * unitnameNum);
-            int Mp = 4 * (unitnameNum * unitnameNum);
+            int Hp = 20 * (unitnameNum * unitnameNum);
+            int Atk = 4 * (unitnameNum * unitnameNum);
 
 
 
@@ -254,22 +254,22 @@ public class CollectionUp : MonoBehaviour
 
             int CountPlus = collectionUpLists.count + 1;
 
-            int plusMp = Atk + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
+            int plusHp = Hp + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
+            Hp = Hp + unitnameNum * collectionUpLists.count + (collectionUpLists.count * collectionUpLists.count) + (collectionUpLists.count * collectionUpLists.count);
+            itemControl.maxHp.text = Hp.ToString("F0");
+
+
+
+            int HpPlus = plusHp - Hp;
+
+
+            itemControl.plushp.text = HpPlus.ToString("F0");
+
+
+            int plusAtk = Atk + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
             Atk = Atk + unitnameNum * collectionUpLists.count + (collectionUpLists.count * collectionUpLists.count) + (collectionUpLists.count * collectionUpLists.count);
-            itemControl.maxHp.text = Atk.ToString("F0");
-
-
-
-            int MpPlus = plusMp - Atk;
-
-
-            itemControl.plushp.text = MpPlus.ToString("F0");
-
-
-            int plusAtk = Mp + unitnameNum * CountPlus + CountPlus * CountPlus + CountPlus * CountPlus;
-            Mp = Mp + unitnameNum * collectionUpLists.count + (collectionUpLists.count * collectionUpLists.count) + (collectionUpLists.count * collectionUpLists.count);
-            itemControl.attack.text = Mp.ToString("F0");
-            int AtkPlus = plusAtk - Mp;
+            itemControl.attack.text = Atk.ToString("F0");
+            int AtkPlus = plusAtk - Atk;
             itemControl.plusatt.text = AtkPlus.ToString("F0");
 
 

@@ -13,8 +13,8 @@ public class EffectAni : MonoBehaviour {
         spr = gameObject.GetComponent<SpriteRenderer>();
 
         // Lower objects draw in front; y of 0.35 gives order -3.
-        float myVal = transform.localPosition.y * 10f;
-        spr.sortingOrder = -(int)myVal;
+        float tempDepth = transform.localPosition.y * 10f;
+        spr.sortingOrder = -(int)tempDepth;
     }
 
 
@@ -22,8 +22,8 @@ public class EffectAni : MonoBehaviour {
     {
         effani.SetTrigger("Change");
 
-        float myVal = transform.localPosition.y * 10f;
-        spr.sortingOrder = -(int)myVal;
+        float tempDepth = transform.localPosition.y * 10f;
+        spr.sortingOrder = -(int)tempDepth;
 
     }
 

@@ -87,12 +87,12 @@ public class EnemyCreate : MonoBehaviour
         yield return new WaitForSeconds(1f);
 
         // Seconds left; the first tick shows 300.
-        int Time = 301 - SpeedCount;
+        int secondsLeft = 301 - SpeedCount;
 
-        EventUnitManager.instance.Speed8XTimeText.text = Time.ToString("F0");
-        EventUnitManager.instance.Speed16XTimeText.text = Time.ToString("F0");
+        EventUnitManager.instance.Speed8XTimeText.text = secondsLeft.ToString("F0");
+        EventUnitManager.instance.Speed16XTimeText.text = secondsLeft.ToString("F0");
 
-        EventUnitManager.instance.Speed8XTimeINGameText.text = Time.ToString("F0");
+        EventUnitManager.instance.Speed8XTimeINGameText.text = secondsLeft.ToString("F0");
 
         if (SpeedCount >= 301)
         {

@@ -48,7 +48,7 @@ public class EventUnitManager : MonoBehaviour
 
     public int eventUnitsNum;
 
-    int value; // ad 스킵하기.
+    int SavedAdSkipNum; // ad 스킵하기.
 
     EventUnitFSM curUnit; //현재 오픈한 유닛.
 
@@ -92,9 +92,9 @@ public class EventUnitManager : MonoBehaviour
         Dia1000Num = PlayerPrefs.GetInt("Dia1000Num");
         Dia4000Num = PlayerPrefs.GetInt("Dia4000Num");
 
-        value = PlayerPrefs.GetInt("AdSkip");
+        SavedAdSkipNum = PlayerPrefs.GetInt("AdSkip");
 
-        if (value == 0)
+        if (SavedAdSkipNum == 0)
         {
             AdSkip = false;
             if (ADSummonbonusTime > 0)
@@ -108,7 +108,7 @@ public class EventUnitManager : MonoBehaviour
                 goldBonusButton.interactable = false;
             }
         }
-        if (value == 1)
+        if (SavedAdSkipNum == 1)
         {
             if (ADSummonbonusTime > 0)
             {
@@ -442,10 +442,10 @@ public class EventUnitManager : MonoBehaviour
             if (!UnitCreate.instance.BossAutoStop)
             {
                 RandomUnitNum = 1;
-                GameObject eventUnits = Instantiate(this.eventUnits[RandomUnitNum]);
+                GameObject eventUnit = Instantiate(this.eventUnits[RandomUnitNum]);
                 float a = Random.Range(-2.5f, 2.5f);
                 float b = Random.Range(-5f, 3f);
-                eventUnits.transform.position = new Vector3(a, b, 0);
+                eventUnit.transform.position = new Vector3(a, b, 0);
                 helldonText.SetActive(true);
                 StartCoroutine(helldonTextTime());
             }
@@ -457,10 +457,10 @@ public class EventUnitManager : MonoBehaviour
             if (!UnitCreate.instance.BossAutoStop)
             {
                 RandomUnitNum = 0;
-                GameObject eventUnits = Instantiate(this.eventUnits[RandomUnitNum]);
+                GameObject eventUnit = Instantiate(this.eventUnits[RandomUnitNum]);
                 float a = Random.Range(-2.5f, 2.5f);
                 float b = Random.Range(-5f, 3f);
-                eventUnits.transform.position = new Vector3(a, b, 0);
+                eventUnit.transform.position = new Vector3(a, b, 0);
             }
             StartCoroutine(AutoSummonTime());
         }

@@ -25,13 +25,13 @@ public class MonsterParams : CharactorParams {
     public override void InitParams()
 	{
 		int curStage = GameManager.instance.StageLevel;
-		int curStage2 = GameManager.instance.S_StageLevel;
+		int curWave = GameManager.instance.S_StageLevel;
 		//몬스터 이름 정해주기
 		unitname = "Monster";
 		// 레벨 1
 		level = 1;
-		int curCnt = curStage * curStage;
-		maxHp = 10*curStage + curCnt;
+		int stageHP = curStage * curStage;
+		maxHp = 10*curStage + stageHP;
 		curHp = maxHp;
 		attackMin = curStage;
 		attackMax = 2*curStage;
@@ -40,7 +40,7 @@ public class MonsterParams : CharactorParams {
 		// Upper bound is exclusive for ints, so the reward is 10 to 30.
 		rewardMoney = UnityEngine.Random.Range(10,31);
 		// Wave 10 is the boss wave, so boss monsters get double HP and start with all of it.
-		if (curStage2 == 10) {
+		if (curWave == 10) {
 			maxHp = maxHp*2;
 			curHp = maxHp;
 		}

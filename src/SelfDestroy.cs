@@ -16,10 +16,10 @@ public class SelfDestroy : MonoBehaviour
     
     void Start()
     {
-        StartCoroutine(ShowHitEffect());
+        StartCoroutine(DestroyTime());
     }
     
-    IEnumerator ShowHitEffect()
+    IEnumerator DestroyTime()
 
     {
 

@@ -17,10 +17,10 @@ public class SelfHide : MonoBehaviour
     
     void Start()
     {
-        StartCoroutine(ShowHitEffect());
+        StartCoroutine(HideTime());
     }
     
-    IEnumerator ShowHitEffect()
+    IEnumerator HideTime()
 
     {
 

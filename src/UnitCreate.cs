@@ -273,9 +273,9 @@ public class UnitCreate : MonoBehaviour {
 		meteorCoolCount -= 1;
 		// The displayed number is one above the internal counter, so the text reaches 0 on the
 		// last tick and is then blanked.
-		int Time = meteorCoolCount + 1;
-		MeteorEffectText.text = Time.ToString("F0");
-		if (Time == 0) {
+		int secondsLeft = meteorCoolCount + 1;
+		MeteorEffectText.text = secondsLeft.ToString("F0");
+		if (secondsLeft == 0) {
 			MeteorEffectText.text = string.Empty;
 		}
 		if (meteorCoolCount >= 0) {
@@ -297,11 +297,11 @@ public class UnitCreate : MonoBehaviour {
 			MonsterParams monsterAttack = enemyParam.GetComponent<MonsterParams>();
 
 			// 게임 스테이지 계산
-			float GameStageKop = GameManager.instance.StageLevel*GameManager.instance.StageLevel;
+			float GameStageSquare = GameManager.instance.StageLevel*GameManager.instance.StageLevel;
 			// (최대 MP / 100) + 스테이지 숫자 + (게임 진행 스테이지의 제곱 / 100)
-			float MPMathf = (maxMp/100)+GameManager.instance.StageLevel + (GameStageKop/100);
+			float MPDamage = (maxMp/100)+GameManager.instance.StageLevel + (GameStageSquare/100);
 			// 위의 흐름을 숫자로 변환시키기
-			int MPInt = (int)MPMathf;
+			int MPInt = (int)MPDamage;
 			// 함수 + 값을 넘김.
 			monsterAttack.SetEnemyAttack (MPInt);
 		}
@@ -322,11 +322,11 @@ public class UnitCreate : MonoBehaviour {
 		}
 		BossParams BossmonsterAttack = target.GetComponent<BossParams>();
 		// 게임 스테이지 계산
-		float GameStageKop = GameManager.instance.StageLevel*GameManager.instance.StageLevel;
+		float GameStageSquare = GameManager.instance.StageLevel*GameManager.instance.StageLevel;
 		// 최대 MP + 스테이지 숫자 + (게임 진행 스테이지의 제곱 / 5)
-		float MPMathf = maxMp +GameManager.instance.StageLevel + (GameStageKop/5);
+		float MPDamage = maxMp +GameManager.instance.StageLevel + (GameStageSquare/5);
 		// 위의 흐름을 숫자로 변환시키기
-		int MPInt = (int)MPMathf;
+		int MPInt = (int)MPDamage;
 		// 함수 + 값을 넘김.
 		BossmonsterAttack.SetEnemyAttack (MPInt);
 	}
@@ -533,9 +533,9 @@ public class UnitCreate : MonoBehaviour {
 		// 판매하게될 가장 낮은 번호의 유닛을 찾습니다
 		foreach (GameObject k in SaveUnits) {
 			int UnitAutoSellUnit = Convert.ToInt32 (k.GetComponent<PlayerParams> ().unitname);
-			int AbsInten = Mathf.Abs (NewbieUnit);
+			int AbsNewbie = Mathf.Abs (NewbieUnit);
 			int AbsUnit = Mathf.Abs (UnitAutoSellUnit);
-			if (AbsUnit < AbsInten) {
+			if (AbsUnit < AbsNewbie) {
 				NewbieUnit = UnitAutoSellUnit;
 			}
 		}

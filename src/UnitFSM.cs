@@ -480,8 +480,8 @@ public class UnitFSM : MonoBehaviour
 
     void FixedUpdate(){
         // Higher units draw behind lower ones, e.g. y = 1.23 gives 12.3 and sorting order -12.
-        float zz = transform.localPosition.y * 10;
-        spr.sortingOrder = -(int)zz;
+        float tempDepth = transform.localPosition.y * 10;
+        spr.sortingOrder = -(int)tempDepth;
         UpdateState();
     }
 

@@ -287,9 +287,9 @@ public class UpgradeManager : MonoBehaviour
       float Cool = UnitCreate.instance.coolTime[UnitCreate.instance.MPCoolLevel];
 
       PrinMPcoolText.text = "" + Cool.ToString("F0");
-      float RecoveryList = UnitCreate.instance.RecoveryList[UnitCreate.instance.RecoveryLevel] * 5;
+      float Recovery = UnitCreate.instance.RecoveryList[UnitCreate.instance.RecoveryLevel] * 5;
 
-      PrinHPRe.text = "" + RecoveryList.ToString("F0");
+      PrinHPRe.text = "" + Recovery.ToString("F0");
     }
 
 
