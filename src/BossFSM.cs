@@ -187,12 +187,7 @@ public class BossFSM : MonoBehaviour
     {
         if(player == null)
         {
-            bool check = false;
-            if (check == false)
-            {
-                ani.SetTrigger("Walk");
-                check = true;
-            }
+            ani.SetTrigger("Walk");
             player = GameObject.FindWithTag("Princess").transform;
         }
         // Beyond chaseDistance the boss walks straight at the target at moveSpeed units per
@@ -200,12 +195,7 @@ public class BossFSM : MonoBehaviour
         // within attackDistance.
         if (GetDistanceFromPlayer() >= chaseDistance)
         {
-            bool check = false;
-            if (check == false)
-            {
-                ani.SetTrigger("Walk");
-                check = true;
-            }
+            ani.SetTrigger("Walk");
             transform.position = Vector3.MoveTowards(transform.position, player.position, moveSpeed * Time.deltaTime);
         }
         else
@@ -244,16 +234,11 @@ public class BossFSM : MonoBehaviour
 
     private void AttackState()
     {
-        bool check = false;
-        if (check == false)
-        {
-            ani.SetTrigger("Attack");
-            check = true;
+        ani.SetTrigger("Attack");
 
-            if (player != null)
-            {
-                playerParams = player.gameObject.GetComponent<PlayerParams>();
-            }
+        if (player != null)
+        {
+            playerParams = player.gameObject.GetComponent<PlayerParams>();
         }
         if (player == null)
         {

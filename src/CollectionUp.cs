@@ -182,12 +182,10 @@ public class CollectionUp : MonoBehaviour
     void resetUnits()
     {
         Units = GameObject.FindGameObjectsWithTag("Unit");
-        int count = 0;
         foreach (GameObject gm in Units)
         {
             PlayerParams playerParams = gm.GetComponent<PlayerParams>();
             playerParams.InitParams();
-            count++;
         }
     }
 

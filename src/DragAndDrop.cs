@@ -44,11 +44,7 @@ public class DragAndDrop : MonoBehaviour {
 
 
             // Mouse position also covers a single touch on mobile.
-            Vector2 inputPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-           
-
-
-            return inputPos;
+            return Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
 
         }

@@ -31,8 +31,7 @@ public class EventUnitFSM : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         dialogueplus.SetActive(true);
         int RandomScriptNum = Random.Range(0, Script.Length);
-        string txt = Script[RandomScriptNum];
-        dialogueplus.GetComponent<TextReceive>().dialogueText.text = txt;
+        dialogueplus.GetComponent<TextReceive>().dialogueText.text = Script[RandomScriptNum];
         yield return new WaitForSeconds(2f);
         dialogueplus.SetActive(false);
     }

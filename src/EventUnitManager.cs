@@ -251,8 +251,7 @@ public class EventUnitManager : MonoBehaviour
         goldbonusTime++;
     
         PlayerPrefs.SetInt("goldbonusTime", goldbonusTime);
-        int count;
-        count = 300 - goldbonusTime;
+        int count = 300 - goldbonusTime;
         goldBonusTimeText.text = Mathf.Round(count)+TextManager.instance.s_CSText01_Descp03;
         if (count <= 0)
         {
@@ -344,8 +343,7 @@ public class EventUnitManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1);
         ADSummonbonusTime++;
-        int count;
-        count = 305 - ADSummonbonusTime;
+        int count = 305 - ADSummonbonusTime;
 
         PlayerPrefs.SetInt("ADSummonbonusTime", ADSummonbonusTime);
         ADSummonBonusTimeText.text = Mathf.Round(count) + TextManager.instance.s_CSText01_Descp03;
@@ -382,8 +380,7 @@ public class EventUnitManager : MonoBehaviour
         yield return new WaitForSeconds(1);
         UnitCreate.instance.bonusTime = true; //소환 확률 상승.
         bonusTime++;
-        int count;
-        count = SummonBonusTime - bonusTime;
+        int count = SummonBonusTime - bonusTime;
         SummonBonusTimeText.text = "" + Mathf.Round(count);
         if (bonusTime >= SummonBonusTime)
         {

@@ -40,8 +40,7 @@ public class PlatformManager {
                 return;
             }
 
-            PlayGamesPlatform mine = PlayGamesPlatform.Instance;
-            mine.Authenticate((bool success, string error_msg) =>
+            PlayGamesPlatform.Instance.Authenticate((bool success, string error_msg) =>
             {
                 if (!success) {
                     callback_func(PlatformResult.Failed, error_msg);
@@ -133,8 +132,7 @@ public class PlatformManager {
             SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
             // Playtime counts seconds since this app launch, not the total across sessions.
             var total_sec = (int)Time.realtimeSinceStartup;
-            long resultTicks = new System.TimeSpan(0, 0, 0, total_sec).Ticks;
-            System.TimeSpan ts =new System.TimeSpan(resultTicks);
+            System.TimeSpan ts = new System.TimeSpan(0, 0, 0, total_sec);
             builder = builder.WithUpdatedPlayedTime(ts)
                             .WithUpdatedDescription("Saved at : " + System.DateTime.Now);
 

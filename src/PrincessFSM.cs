@@ -520,9 +520,7 @@ public class PrincessFSM : MonoBehaviour
 			// Random.Range with int bounds excludes the maximum, so the index stays within 0..14.
 			int RandomScriptNum = UnityEngine.Random.Range(0, Script.Length);
 
-			string test = Script[RandomScriptNum];
-
-			plus.GetComponent<TextReceive>().dialogueText.text = test;
+			plus.GetComponent<TextReceive>().dialogueText.text = Script[RandomScriptNum];
 			plus.transform.position = new Vector3(transform.position.x, transform.position.y + 2.8f, 0f);
 
 			yield return new WaitForSeconds(2f);

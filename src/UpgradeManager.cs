@@ -171,8 +171,7 @@ public class UpgradeManager : MonoBehaviour
                 PlayerPrefs.SetInt("diaTogoldCount", CollectionUp.instance.diaTogoldCount);
 
 
-                float princessHPCost01 = 0;
-                princessHPCost01 = UnitCreate.instance.MPLevelList[princessUpLevel] * costLevel * UnitCreate.instance.MPLevelList[princessUpLevel];
+                float princessHPCost01 = UnitCreate.instance.MPLevelList[princessUpLevel] * costLevel * UnitCreate.instance.MPLevelList[princessUpLevel];
 
 
 
@@ -215,8 +214,7 @@ public class UpgradeManager : MonoBehaviour
                 CollectionUp.instance.diaTogoldCount++;
                 PlayerPrefs.SetInt("diaTogoldCount", CollectionUp.instance.diaTogoldCount);
                 UnitCreate.instance.unitSummonLevel = SummonLevel;
-                float SummonCost01 = 0;
-                SummonCost01 = UnitCreate.instance.MPLevelList[SummonLevel] * costLevel * UnitCreate.instance.MPLevelList[SummonLevel] / 10;
+                float SummonCost01 = UnitCreate.instance.MPLevelList[SummonLevel] * costLevel * UnitCreate.instance.MPLevelList[SummonLevel] / 10;
 
 
                 unitSummonLevel.text = "" + Mathf.Round(SummonLevel + 1);//소환
