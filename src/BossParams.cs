@@ -42,7 +42,7 @@ public class BossParams : CharactorParams
 
     private void InitHpBarSize()
     {
-        hpBar.rectTransform.localScale = new Vector3(1f, 1f, 1f);
+        hpBar.rectTransform.localScale = Vector3.one;
         HpTurnoff.gameObject.SetActive(false);
     }
 

@@ -171,7 +171,7 @@ public class CollectionUp : MonoBehaviour
             itemControl.thisButton.onClick.AddListener(() => Purchase(thisItem));
 
             newButton.transform.SetParent(scroll.transform);
-            newButton.transform.localScale = new Vector3(1, 1, 1);
+            newButton.transform.localScale = Vector3.one;
             counter++;
         }
     }

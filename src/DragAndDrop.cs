@@ -176,7 +176,7 @@ public class DragAndDrop : MonoBehaviour {
 		draggedObject.GetComponent<Collider2D>().enabled = true;
 
         //원래크기로돌리기
-        draggedObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        draggedObject.transform.localScale = Vector3.one;
 
         if (draggedObject.tag == "Unit")
         {

@@ -36,8 +36,8 @@ public class GameManager : MonoBehaviour {
 		instance = this;
 		}
 
-		// -1 keeps the screen from dimming during play.
-		Screen.sleepTimeout = -1;
+		// Keeps the screen from dimming during play.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Screen.SetResolution(1080, 1920, true);
 		
     }

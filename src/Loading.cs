@@ -35,7 +35,7 @@ public class Loading : MonoBehaviour {
 		// transNum 0 means no language chosen yet; 1 Korean, 2 English, 3 Japanese.
 		transNum = PlayerPrefs.GetInt("transNum");
 
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Screen.SetResolution(1080, 1920, true);
 
 		StartCoroutine ("Factory");

@@ -49,7 +49,7 @@ public class MonsterParams : CharactorParams {
 		InitHpBarSize ();
 	}
 	void InitHpBarSize(){
-		hpBar.rectTransform.localScale = new Vector3 (1, 1, 1);
+		hpBar.rectTransform.localScale = Vector3.one;
 		HpTurnoff.gameObject.SetActive (false);
 	}
 

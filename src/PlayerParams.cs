@@ -123,7 +123,7 @@ public class PlayerParams : CharactorParams {
 	}
 
     void InitHpBarSize(){
-        hpBar.rectTransform.localScale = new Vector3(1, 1, 1);
+        hpBar.rectTransform.localScale = Vector3.one;
 		HpTurnoff.gameObject.SetActive (false);
     }
 

@@ -42,6 +42,11 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, bool fullscreen) { }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class Application
     {
         public static int targetFrameRate;
